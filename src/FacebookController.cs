@@ -228,9 +228,6 @@ public class FacebookController : MonoBehaviour
     private void CallFBPostScore(int score)
     {
         if (!LoggedIn) return;
-        
-        // The passed score is replaced with a constant, so every post sends 2.
-        score = 2;
 
         Debug.Log("posting fb score " + score);
         Dictionary<string, string> scoreDict = new Dictionary<string, string>() {

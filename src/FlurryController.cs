@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Singleton whose log methods build property dictionaries but send nothing.
+/// Singleton that starts the Flurry session on mobile and logs the game's events with their
+/// properties.
 /// </summary>
 public class FlurryController : MonoBehaviour
 {
@@ -30,13 +31,21 @@ public class FlurryController : MonoBehaviour
 
     private void Start()
     {
-
+        if (Application.platform == RuntimePlatform.IPhonePlayer)
+        {
+            FlurryAgent.StartSession(IOSApiKey);
+        }
+        else if (Application.platform == RuntimePlatform.Android)
+        {
+            FlurryAgent.StartSession(AndroidApiKey);
+        }
     }
 
     public void LogTutorialCycle(string cycleName)
     {
         Dictionary<string, string> properties = new Dictionary<string, string>();
         properties.Add("cycle", cycleName);
+        FlurryAgent.LogEvent("TutorialCycle", properties);
 
     }
 
@@ -45,6 +54,7 @@ public class FlurryController : MonoBehaviour
          
         Dictionary<string, string> properties = new Dictionary<string, string>();
         properties.Add("level", level.ToString());
+        FlurryAgent.LogEvent("GeneralLevelUp", properties);
 
     }
 
@@ -53,5 +63,6 @@ public class FlurryController : MonoBehaviour
           
         Dictionary<string, string> properties = new Dictionary<string, string>();
         properties.Add("num_of_asteroids", numOfAsteroids.ToString());
+        FlurryAgent.LogEvent("AsteroidCapture", properties);
     }
 }

@@ -301,7 +301,7 @@ public class GoogleAnalytics : MonoBehaviour
     }
 	// Use this for initialization
 	void Start () {
-	
+		InitGoogleAnalytics();
 	}
 	
 	// Update is called once per frame

@@ -136,6 +136,7 @@ public class IAPView : MonoBehaviour, IObserver {
 
 	void OnTapJoyClicked()
 	{
+		TapJoyController.Instance.ShowOffers();
 	}
 
 	#endregion

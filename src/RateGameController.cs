@@ -30,22 +30,26 @@ public class RateGameController {
 	}
 
 	/// <summary>
-	/// Reads only the first character, so "10.3" gives 1, and -1 is never returned: a failed parse
+	/// Reads the major number, so "10.3" gives 10, and -1 is never returned: a failed parse
 	/// leaves 0.
 	/// </summary>
 	private static float iOSVersion {
 		get {
 			float ver = -1f;
 			string versionStr = SystemInfo.operatingSystem.Replace("iPhone OS ", string.Empty);
-			float.TryParse(versionStr.Substring(0, 1), out ver);
+			float.TryParse(versionStr.Split('.')[0], out ver);
 			
 			return ver;
 		}
 	}
 	
 	public void GoToAppStore(long savedId) {
+		_savedId = savedId;
+		OnOpenMarket();
 	}
 
 	private void OnOpenMarket() {
+		string urlFormat = iOSVersion >= 7 ? iOS7AppStoreURLFormat : iOSAppStoreURLFormat;
+		Application.OpenURL(string.Format(urlFormat, _savedId));
 	}
 }

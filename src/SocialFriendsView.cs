@@ -97,13 +97,12 @@ public abstract class SocialFriendsView : MonoBehaviour, IObserver
 
     private void Update()
     {
-        // Always pages from FacebookModel's list, whichever subclass is running.
         AppUtils.UpdateEndlessScroll(
-            FacebookModel.Instance._friendsList,
+            GetShownFriendIds(),
             _shownFriends,
-            (model, view) =>
+            (friendId, view) =>
             {
-                view.SetFriend(model, OnInvitePressed, OnClaimPressed);
+                view.SetFriend(GetFriendById(friendId), OnInvitePressed, OnClaimPressed);
             },
             _itemPrefab,
             _itemsPanel,

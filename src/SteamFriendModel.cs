@@ -13,7 +13,5 @@ public class SteamFriendModel : SocialFriendModel
 	public override bool IsAppUser
 	{
 		get { return SteamFriendsView.GetIsAppUser(Id); }
-		// Setter ignores writes, so the base constructor's assignment has no effect.
-		private set {  }
 	}
 }

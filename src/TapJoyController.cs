@@ -139,7 +139,7 @@ public class TapJoyController : MonoBehaviour
         Debug.Log("C#: HandleViewClosed of view type " + viewType);
 
         // Only the offer wall waits for the next base load to read the updated balance. The
-        // handler is added on every close and never removed, so later loads report again.
+        // handler removes itself, so only that load reports.
         if (viewType == TapjoyViewType.OfferWall)
         {
             Assets.Scripts.Base.Logic.BaseModel.OnLoadBases += OnLoadBases;
@@ -149,6 +149,7 @@ public class TapJoyController : MonoBehaviour
     
     void OnLoadBases()
     {
+        Assets.Scripts.Base.Logic.BaseModel.OnLoadBases -= OnLoadBases;
         var currDeuteriumAmount = PlayerModel.CurrPlayer.EntitiesCount(EntityType.Deuterium);
         // Example: 150 before and 230 after gives 80; zero or a loss shows nothing.
         var gainedDeuteriumAmount = currDeuteriumAmount - prevDeuteriumAmount;

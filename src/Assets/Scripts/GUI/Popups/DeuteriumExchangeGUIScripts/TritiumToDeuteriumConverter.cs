@@ -237,6 +237,7 @@ namespace Assets.Scripts.GUI.Popups.DeuteriumExchangeGUIScripts
 
 		public static void Show()
 		{
+			PopUpController.Instance.showPopup<TritiumToDeuteriumConverter>();
 		}
 	}
 }

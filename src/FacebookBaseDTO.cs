@@ -1,0 +1,14 @@
+/// <summary>
+/// The bases of the Facebook data classes.
+/// </summary>
+public class FacebookBaseDTO
+{
+}
+
+public class FacebookResultsPaging : FacebookBaseDTO
+{
+}
+
+public class FacebookFriend : FacebookBaseDTO
+{
+}

@@ -1,0 +1,12 @@
+namespace AstroLords.Profile
+{
+    public enum RatingFilter
+    {
+        ME
+    }
+
+    public enum RatingField
+    {
+        OVERALL
+    }
+}
