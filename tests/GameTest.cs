@@ -25,7 +25,7 @@ public abstract class GameTest : IDisposable
     {
         Dir = Directory.CreateTempSubdirectory("game-test").FullName;
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Dir);
-        foreach (string setting in new[] { "UNITY_PLATFORM", "UNITY_RESOURCES_PATH", "FB_GRAPH_FILE", "STEAM_FRIENDS_FILE", "IDC_ACCOUNTS_FILE" })
+        foreach (string setting in new[] { "UNITY_PLATFORM", "UNITY_OPERATING_SYSTEM", "UNITY_RESOURCES_PATH", "FB_GRAPH_FILE", "STEAM_FRIENDS_FILE", "IDC_ACCOUNTS_FILE" })
         {
             Environment.SetEnvironmentVariable(setting, null);
         }

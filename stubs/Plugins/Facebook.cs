@@ -41,6 +41,9 @@ public static class FB
 
     public static string AccessToken { get; private set; }
 
+    private static readonly Queue<Action> answers = new Queue<Action>();
+    private static bool answering;
+
     public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity)
     {
         if (onInitComplete != null)
@@ -104,11 +107,30 @@ public static class FB
         Answer(callback, JsonSerializer.Serialize(reply));
     }
 
+    // As over the network, a request made inside a callback is answered after that callback returns.
     private static void Answer(FacebookDelegate callback, string text)
     {
-        if (callback != null)
+        if (callback == null)
         {
-            callback(new FBResult(text, null));
+            return;
+        }
+        answers.Enqueue(() => callback(new FBResult(text, null)));
+        if (answering)
+        {
+            return;
+        }
+        answering = true;
+        try
+        {
+            while (answers.Count > 0)
+            {
+                answers.Dequeue()();
+            }
+        }
+        finally
+        {
+            answering = false;
+            answers.Clear();
         }
     }
 

@@ -118,7 +118,7 @@ public static class Application
 /// <summary>The machine's values where the runtime has them, else those of a plain device without graphics.</summary>
 public static class SystemInfo
 {
-	public static string operatingSystem { get { return RuntimeInformation.OSDescription; } }
+	public static string operatingSystem { get { return Environment.GetEnvironmentVariable("UNITY_OPERATING_SYSTEM") ?? RuntimeInformation.OSDescription; } }
 
 	public static string processorType { get { return RuntimeInformation.ProcessArchitecture.ToString(); } }
 
