@@ -26,11 +26,20 @@ public class ServiceTests : GameTest
         }
         GameObject scenery = new GameObject("scenery");
 
-        new GameObject().AddComponent<MenuController>().OnLoadGame();
+        Application.LoadLevel("Arena");
 
-        Assert.Equal("Test", Application.loadedLevelName);
         Assert.True(scenery == null);
         Assert.NotNull(StatsController.Instance);
         Assert.NotNull(FacebookController.Instance);
+    }
+
+    [Fact]
+    public void TheMenuLoadsTheGameLevel()
+    {
+        MenuController menu = Add<MenuController>();
+        menu.OnLoadGame();
+
+        Assert.Equal("Test", Application.loadedLevelName);
+        Assert.True(menu == null);
     }
 }
