@@ -12,8 +12,6 @@ namespace Astrolords.Datatypes
         SetOnceFacebookId,
         GetRatingPage,
         SaveExternalInvite,
-        ActivateExternalInviteAward,
-        ResetExternalIdLink,
         ConvertTritiumToDeuterium,
         ClaimReward,
         GetLoginMethods,
