@@ -50,6 +50,7 @@ public abstract class GameTest : IDisposable
         {
             Server.Stop();
         }
+        Directory.Delete(Dir, true);
     }
 
     protected string Output
