@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 namespace Assets.Scripts.AstroLords.Config
@@ -20,7 +19,7 @@ namespace Assets.Scripts.AstroLords.Config
         /// <summary>
         /// The game server; the command-line argument -server URL overrides the default.
         /// </summary>
-        public static string ServerUrl = GetParamFromCommandLine("-server", "http://127.0.0.1:8085/");
+        public static string ServerUrl = GetServerUrl();
 
         /// <summary>
         /// Where the DLC bundles lie, ending with '/'.
@@ -46,17 +45,10 @@ namespace Assets.Scripts.AstroLords.Config
             }
         }
 
-        private static string GetParamFromCommandLine(string paramName, string defaultValue)
+        private static string GetServerUrl()
         {
-            string[] commandLine = Environment.GetCommandLineArgs();
-            for (int i = 0; i < commandLine.Length - 1; ++i)
-            {
-                if (commandLine[i].Equals(paramName))
-                {
-                    return commandLine[i + 1];
-                }
-            }
-            return defaultValue;
+            string url = idcLoginScript.getParamFromCommandLine("-server");
+            return url == string.Empty ? "http://127.0.0.1:8085/" : url;
         }
     }
 }

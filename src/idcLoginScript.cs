@@ -211,7 +211,7 @@ using System.Text;
             return getParamFromCommandLine("-idcgameid");
         }
 		
-        private static string getParamFromCommandLine(string paramName)
+        public static string getParamFromCommandLine(string paramName)
         {
             string result = string.Empty;
             string[] commandLine = Environment.GetCommandLineArgs();
