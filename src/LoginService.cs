@@ -3,6 +3,7 @@ using Astrolords.Datatypes;
 using Assets.Scripts.AstroLords.Config;
 using Assets.Scripts.AstroLords.Net;
 using Assets.Scripts.Base.Logic;
+using AstroLords.Configs;
 using AstroLords.Player;
 using AstroLords.Quests;
 
@@ -13,8 +14,8 @@ namespace AstroLords.Services
         public static event Action OnLoginComplete;
 
         /// <summary>
-        /// On success the player, the login type and the quests are set, the listeners are told,
-        /// and the bases load. A refusal is shown to the player.
+        /// On success the player, the login type and the quests are set, the configs are asked for,
+        /// the listeners are told, and the bases load. A refusal is shown to the player.
         /// </summary>
         public static void Login(AuthType authType, string login, string passwordMd5, Action<bool> callback)
         {
@@ -31,6 +32,8 @@ namespace AstroLords.Services
                     AppGlobalVariables.authType = authType;
                     QuestsModel.Instance.SetQuests(response.GetArray("quests"));
                     BaseModel.LoggedIn = true;
+                    // The exchange, the shop and the registrations read the configs.
+                    _ = ConfigController.Instance;
                     FacebookModel.OnLoggedIn();
                     if (PushNotificationsController.Instance != null)
                     {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using Assets.Scripts.AstroLords.Config;
-using AstroLords.Configs;
 using AstroLords.Services;
 using UnityEngine;
 using Xunit;
@@ -152,7 +151,6 @@ public class AnalyticsTests : GameTest
     private GoogleAnalytics LoggedInAnalytics()
     {
         LoginService.Login(AuthType.STEAM, "pilot_steam", "5ebe2294ecd0e0f08eab7690d2a6ee69", null);
-        Assert.NotNull(ConfigController.Instance);
         return StartAnalytics();
     }
 

@@ -1,7 +1,6 @@
 using System.Linq;
 using Assets.Scripts.AstroLords.Config;
 using Assets.Scripts.GUI.Popups.DeuteriumExchangeGUIScripts;
-using AstroLords.Configs;
 using AstroLords.Player;
 using UnityEngine;
 using Xunit;
@@ -20,7 +19,6 @@ public class ExchangeTests : PlayerTest
     private void Open()
     {
         LogIn(AuthType.IDC, "pilot");
-        _ = ConfigController.Instance;
         Frames();
         for (int i = 0; i < _labels.Length; i++)
         {
