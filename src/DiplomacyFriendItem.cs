@@ -21,6 +21,11 @@ public class DiplomacyFriendItem : MonoBehaviour, IObserver
 	private Action<string> _onInvite;
 	private Action<string> _onClaim;
 
+	public SocialFriendModel Model
+	{
+		get { return _model; }
+	}
+
 	private void Awake()
 	{
 		if (_inviteListener != null) _inviteListener.onClick += OnInviteClick;
@@ -59,7 +64,6 @@ public class DiplomacyFriendItem : MonoBehaviour, IObserver
 	{
 		if (_model == null) return;
 		if (_onInvite != null) _onInvite(_model.Id);
-		_model.OnRequestSent();
 	}
 
 	private void OnClaimClick(GameObject go)

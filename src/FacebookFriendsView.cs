@@ -53,7 +53,13 @@ public class FacebookFriendsView : SocialFriendsView
 
     protected override void OnInvitePressed(string friendId)
     {
-        FacebookController.Instance.InviteFriend(friendId, null);
+        FacebookController.Instance.InviteFriend(friendId, success =>
+        {
+            if (success)
+            {
+                GetFriendById(friendId).OnRequestSent();
+            }
+        });
     }
 
 }

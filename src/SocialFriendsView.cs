@@ -95,6 +95,12 @@ public abstract class SocialFriendsView : MonoBehaviour, IObserver
 
 	protected abstract void OnInvitePressed(string friendId);
 
+	// The model that the friend's shown row follows.
+	protected SocialFriendModel GetShownFriend(string friendId)
+	{
+		return _shownFriends.Find(view => view.Model.Id == friendId).Model;
+	}
+
     private void Update()
     {
         AppUtils.UpdateEndlessScroll(

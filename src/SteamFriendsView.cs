@@ -148,6 +148,7 @@ public class SteamFriendsView : SocialFriendsView
             {
                 if (success)
                 {
+                    GetShownFriend(friendId).OnRequestSent();
                     PopUpController.Instance.showAlertWithMessageKey("STEAM_FRIEND_INVITED");
                 }
                 else

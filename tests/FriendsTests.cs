@@ -115,9 +115,11 @@ public class SteamFriendsTests : FriendsTest
         Click(3, "_inviteListener");
         Assert.Equal("STEAM_FRIEND_INVITE_ONLY_ONLINE", _alert.text);
         Assert.DoesNotContain("Steam invite sent", Output);
+        Assert.True(Mark(3, "_inviteButton").activeSelf && !Mark(3, "_inviteSentMark").activeSelf);
         Click(1, "_inviteListener");
         Assert.Equal("STEAM_FRIEND_INVITED", _alert.text);
         Assert.Contains("Steam invite sent to Ann", Output);
+        Assert.True(Mark(1, "_inviteSentMark").activeSelf && !Mark(1, "_inviteButton").activeSelf);
     }
 
     [Fact]
