@@ -109,7 +109,7 @@ public class AnalyticsTests : GameTest
     public void AFailingActiveRegistrationIsTriedTenTimesThenMailedToTheDevelopers()
     {
         string data = StartServer();
-        File.WriteAllText(data, File.ReadAllText(data).Replace(Server.Url + "registration", "http://127.0.0.1:1/registration"));
+        File.WriteAllText(data, File.ReadAllText(data).Replace(Server.Url + "registration", Server.Url + "registrations"));
         LoggedInAnalytics().SendActiveRegistration();
         Frames(15);
 
@@ -132,7 +132,7 @@ public class AnalyticsTests : GameTest
     public void AFailingRefCallIsTriedTenTimesAndSendsNothing()
     {
         string data = StartServer();
-        File.WriteAllText(data, File.ReadAllText(data).Replace(Server.Url + "ref", "http://127.0.0.1:1/ref"));
+        File.WriteAllText(data, File.ReadAllText(data).Replace(Server.Url + "ref", Server.Url + "refs"));
         LoggedInAnalytics().SendEffectiveRegistration();
         Frames(25);
 

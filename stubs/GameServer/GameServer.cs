@@ -73,7 +73,7 @@ public class GameServer
                 JsonObject reply;
                 try
                 {
-                    reply = Handle(context.Request);
+                    reply = Handle(context.Request, context.Response);
                 }
                 catch (Exception e)
                 {
@@ -91,14 +91,19 @@ public class GameServer
         }
     }
 
-    private JsonObject Handle(HttpListenerRequest request)
+    private JsonObject Handle(HttpListenerRequest request, HttpListenerResponse response)
     {
         JsonObject data = JsonNode.Parse(File.ReadAllText(dataFilePath)).AsObject();
         if (request.HttpMethod == "GET")
         {
             string path = request.Url.AbsolutePath.TrimEnd('/');
             Console.WriteLine("GET " + path);
-            return path == "/ref" ? new JsonObject { ["ref"] = Copy(data["ref"]) } : new JsonObject { ["success"] = path == "/registration" };
+            if (path != "/registration" && path != "/ref")
+            {
+                response.StatusCode = 404;
+                return new JsonObject { ["success"] = false, ["error"] = "NOT_FOUND" };
+            }
+            return path == "/ref" ? new JsonObject { ["ref"] = Copy(data["ref"]) } : new JsonObject { ["success"] = true };
         }
         JsonObject body = null;
         try
@@ -159,7 +164,9 @@ public class GameServer
                 reply["loginMethods"] = Copy(data["loginMethods"]);
                 break;
             case "GetRatingPage":
-                reply["ratingRows"] = Copy(data["ratingRows"]);
+                // Filtered to ME, the logged-in player's own row only.
+                bool me = Text(body["filter"]) == "ME";
+                reply["ratingRows"] = new JsonArray(data["ratingRows"].AsArray().Where(row => !me || Text(row["name"]) == Text(player["name"])).Select(Copy).ToArray());
                 break;
             case "PushSubscription":
                 Append(data, "pushSubscriptions", body, "token", "deviceType", "notificationTypes");
