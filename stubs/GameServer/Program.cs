@@ -21,17 +21,6 @@ public static class Program
             e.Cancel = true;
             done.Set();
         };
-        if (!Console.IsInputRedirected)
-        {
-            // Interactive: closing stdin (Ctrl+D) stops the server too.
-            Thread reader = new Thread(() =>
-            {
-                Console.In.ReadToEnd();
-                done.Set();
-            });
-            reader.IsBackground = true;
-            reader.Start();
-        }
         done.WaitOne();
         server.Stop();
     }
