@@ -90,9 +90,7 @@ namespace Assets.Scripts.AstroLords.Net
             {
                 case "PushSubscription": return OnPushSubscription;
                 case "SaveExternalInvite": return OnSaveExternalInvite;
-                case "ActivateExternalInviteAward": return OnActivateExternalInviteAward;
                 case "SetOnceFacebookId": return OnSetOnceFacebookId;
-                case "ResetExternalIdLink": return OnResetExternalIdLink;
                 case "GetRatingPage": return OnGetRatingPageResponse;
                 default: return null;
             }
