@@ -1,34 +1,15 @@
-/* Stands in for the IDC platform library (a sign-in service): getIdcUuid and getIdcInfo as
-   idcLoginScript declares them. Accounts come from the file named by IDC_ACCOUNTS_FILE, a line per
-   account: token, IDC user id, account id, nick, login, password MD5 (tabs or spaces; # comments). */
-#define _DEFAULT_SOURCE
+/* Stands in for the IDC platform library (a sign-in service): getIdcInfo as idcLoginScript
+   declares it. Accounts come from the file named by IDC_ACCOUNTS_FILE, a line per account: token,
+   IDC user id, account id, nick, login, password MD5 (tabs or spaces). */
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
-#include <unistd.h>
 
 /* The caller's buffers hold 100 chars (256 for login). */
 static void put(char *dst, size_t size, const char *src)
 {
     if (dst) snprintf(dst, size, "%s", src);
-}
-
-intptr_t getIdcUuid(char *uuid)
-{
-    char id[64] = "";
-    if (!uuid) return 100;
-    FILE *f = fopen("/etc/machine-id", "r");
-    if (f)
-    {
-        if (!fgets(id, sizeof id, f)) id[0] = 0;
-        fclose(f);
-    }
-    if (strlen(id) >= 32)
-        snprintf(uuid, 100, "%.8s-%.4s-%.4s-%.4s-%.12s", id, id + 8, id + 12, id + 16, id + 20);
-    else
-        snprintf(uuid, 100, "%08lx-0000-4000-8000-000000000000", (unsigned long)gethostid() & 0xffffffffUL);
-    return 0;
 }
 
 intptr_t getIdcInfo(char *gameid, char *token, char *iduserIDC, char *accountid, char *nick, char *login, char *pass)
@@ -43,7 +24,6 @@ intptr_t getIdcInfo(char *gameid, char *token, char *iduserIDC, char *accountid,
     {
         char *field[6];
         int n = 0;
-        if (line[0] == '#') continue;
         for (char *p = strtok(line, " \t\r\n"); p && n < 6; p = strtok(NULL, " \t\r\n")) field[n++] = p;
         if (n < 6 || !token || strcmp(field[0], token) != 0) continue;
         put(iduserIDC, 100, field[1]);
