@@ -8,13 +8,8 @@ public class GoogleUniversalAnalytics
 {
     public enum HitType
     {
-        Pageview,
         Screenview,
         Event,
-        Transaction,
-        Item,
-        Exception,
-        Timing,
     }
 
     private static GoogleUniversalAnalytics instance;

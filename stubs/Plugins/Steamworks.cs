@@ -15,17 +15,10 @@ namespace Steamworks
         {
             m_SteamID = id;
         }
-
-        public override string ToString()
-        {
-            return m_SteamID.ToString();
-        }
     }
 
     public enum EFriendFlags
     {
-        k_EFriendFlagNone = 0,
-        k_EFriendFlagImmediate = 4,
         k_EFriendFlagAll = 0xFFFF,
     }
 

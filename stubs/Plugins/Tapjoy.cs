@@ -6,9 +6,6 @@ using UnityEngine;
 public enum TapjoyViewType
 {
     OfferWall,
-    FullscreenAd,
-    DailyRewardAd,
-    Video,
 }
 
 public static class TapjoyPlugin

@@ -35,11 +35,6 @@ public class Texture2D : Texture
 
 	public TextureFormat format { get; private set; }
 
-	public Color[] GetPixels()
-	{
-		return (Color[])pixels.Clone();
-	}
-
 	public Color GetPixel(int x, int y)
 	{
 		return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
@@ -79,11 +74,6 @@ public class TextAsset : Object
 	public string text { get; private set; }
 
 	public byte[] bytes { get; private set; }
-
-	public override string ToString()
-	{
-		return text;
-	}
 }
 
 /// <summary>Files under the folder that UNITY_RESOURCES_PATH names, read on each load; no folder or no file: null.</summary>

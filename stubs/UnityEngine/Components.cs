@@ -32,19 +32,9 @@ public class MonoBehaviour : Behaviour
 		return EngineHost.StartCoroutine(this, routine);
 	}
 
-	public void StopAllCoroutines()
-	{
-		EngineHost.StopCoroutines(this);
-	}
-
 	public void Invoke(string methodName, float time)
 	{
 		EngineHost.AddInvoke(this, methodName, time);
-	}
-
-	public void CancelInvoke(string methodName = null)
-	{
-		EngineHost.CancelInvoke(this, methodName);
 	}
 }
 
@@ -57,22 +47,11 @@ public sealed class Coroutine : YieldInstruction
 	internal MonoBehaviour owner;
 	internal IEnumerator routine;
 	internal object wait;
-	internal double resumeAt;
 	internal int frame;
 	internal bool done;
 
 	internal Coroutine()
 	{
-	}
-}
-
-public sealed class WaitForSeconds : YieldInstruction
-{
-	internal readonly float seconds;
-
-	public WaitForSeconds(float seconds)
-	{
-		this.seconds = seconds;
 	}
 }
 

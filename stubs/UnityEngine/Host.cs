@@ -18,7 +18,7 @@ public static class EngineHost
 	}
 
 	internal static readonly List<GameObject> objects = new List<GameObject>();
-	internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+	private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 	internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
 	internal static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
 	private static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
@@ -248,11 +248,6 @@ public static class EngineHost
 		invocations.Add(new Invocation { target = target, method = method, due = Time.now + time });
 	}
 
-	internal static void CancelInvoke(MonoBehaviour target, string method)
-	{
-		invocations.RemoveAll(i => ReferenceEquals(i.target, target) && (method == null || i.method == method));
-	}
-
 	private static void RunInvokes()
 	{
 		List<Invocation> due = invocations.FindAll(i => i.due <= Time.now);
@@ -263,7 +258,7 @@ public static class EngineHost
 		}
 	}
 
-	/// <summary>Steps once a frame at most: it waits a frame on null or a WWW, until a Coroutine ends, or WaitForSeconds' time; a yielded IEnumerator runs as a coroutine.</summary>
+	/// <summary>Steps once a frame at most: it waits a frame on null or a WWW, or until a Coroutine ends; a yielded IEnumerator runs as a coroutine.</summary>
 	internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 	{
 		if (!owner.gameObject.activeInHierarchy)
@@ -286,7 +281,7 @@ public static class EngineHost
 	{
 		foreach (Coroutine co in coroutines.ToArray())
 		{
-			bool ready = co.wait is WaitForSeconds ? Time.now >= co.resumeAt : !(co.wait is Coroutine) || ((Coroutine)co.wait).done;
+			bool ready = !(co.wait is Coroutine) || ((Coroutine)co.wait).done;
 			if (!co.done && co.owner != null && co.frame != Time.frameCount && ready) Step(co);
 		}
 		coroutines.RemoveAll(co => co.done || co.owner == null);
@@ -305,7 +300,6 @@ public static class EngineHost
 			Debug.LogException(e);
 		}
 		co.wait = co.done ? null : co.routine.Current;
-		if (co.wait is WaitForSeconds) co.resumeAt = Time.now + ((WaitForSeconds)co.wait).seconds;
 		if (co.wait is IEnumerator) co.wait = StartCoroutine(co.owner, (IEnumerator)co.wait);
 	}
 }

@@ -1,6 +1,5 @@
 // Stands in for the Unity engine: time, log, application, device, screen and input.
 using System;
-using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Runtime.InteropServices;
@@ -12,15 +11,12 @@ namespace UnityEngine;
 public static class Time
 {
 	internal static double now;
-	private static readonly Stopwatch clock = Stopwatch.StartNew();
 
 	public static float deltaTime { get; internal set; }
 
 	public static float time { get { return (float)now; } }
 
 	public static int frameCount { get; internal set; }
-
-	public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
 }
 
 public static class Debug
@@ -74,8 +70,6 @@ public static class Application
 			return Enum.TryParse(Environment.GetEnvironmentVariable("UNITY_PLATFORM"), true, out value) ? value : RuntimePlatform.LinuxPlayer;
 		}
 	}
-
-	public static bool isEditor { get { return platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.WindowsEditor; } }
 
 	/// <summary>UNITY_PERSISTENT_DATA_PATH; when unset, "unity-data" in the user's local application data. Created when missing.</summary>
 	public static string persistentDataPath
@@ -172,11 +166,6 @@ public static class Screen
 public static class Input
 {
 	public static Vector3 mousePosition { get { return EngineHost.MousePosition; } }
-
-	public static bool GetKey(KeyCode key)
-	{
-		return EngineHost.held.Contains(key);
-	}
 
 	public static bool GetKeyDown(KeyCode key)
 	{

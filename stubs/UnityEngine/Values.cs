@@ -1,6 +1,5 @@
 // Stands in for the Unity engine: value types, maths, randomness and the small enums.
 using System;
-using System.Globalization;
 
 namespace UnityEngine;
 
@@ -36,16 +35,6 @@ public struct Vector3
 		return new Vector3(a.x * d, a.y * d, a.z * d);
 	}
 
-	public static Vector3 operator *(float d, Vector3 a)
-	{
-		return a * d;
-	}
-
-	public static Vector3 operator /(Vector3 a, float d)
-	{
-		return new Vector3(a.x / d, a.y / d, a.z / d);
-	}
-
 	public static bool operator ==(Vector3 a, Vector3 b)
 	{
 		Vector3 d = a - b;
@@ -65,11 +54,6 @@ public struct Vector3
 	public override int GetHashCode()
 	{
 		return HashCode.Combine(x, y, z);
-	}
-
-	public override string ToString()
-	{
-		return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
 	}
 }
 
@@ -94,16 +78,6 @@ public struct Color
 
 	public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f); } }
 
-	public static Color gray { get { return grey; } }
-
-	public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
-
-	public static Color Lerp(Color x, Color y, float t)
-	{
-		t = Mathf.Clamp01(t);
-		return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
-	}
-
 	public static bool operator ==(Color x, Color y)
 	{
 		return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
@@ -123,11 +97,6 @@ public struct Color
 	{
 		return HashCode.Combine(r, g, b, a);
 	}
-
-	public override string ToString()
-	{
-		return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-	}
 }
 
 public static class Mathf
@@ -140,46 +109,6 @@ public static class Mathf
 	public static int Clamp(int value, int min, int max)
 	{
 		return value < min ? min : value > max ? max : value;
-	}
-
-	public static float Clamp01(float value)
-	{
-		return Clamp(value, 0f, 1f);
-	}
-
-	public static float Lerp(float a, float b, float t)
-	{
-		return a + (b - a) * Clamp01(t);
-	}
-
-	public static float Abs(float f)
-	{
-		return Math.Abs(f);
-	}
-
-	public static int Abs(int value)
-	{
-		return Math.Abs(value);
-	}
-
-	public static float Max(float a, float b)
-	{
-		return Math.Max(a, b);
-	}
-
-	public static int Max(int a, int b)
-	{
-		return Math.Max(a, b);
-	}
-
-	public static float Min(float a, float b)
-	{
-		return Math.Min(a, b);
-	}
-
-	public static int Min(int a, int b)
-	{
-		return Math.Min(a, b);
 	}
 
 	public static int FloorToInt(float f)

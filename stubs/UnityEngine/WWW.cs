@@ -1,18 +1,17 @@
 // Stands in for the Unity engine: WWW, a web request that completes inside its constructor.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Net.Http.Headers;
 
 namespace UnityEngine;
 
-/// <summary>GET, or POST of application/json (unless the headers name another type) when given a body; file:// reads the file.</summary>
+/// <summary>GET, or POST of application/json when given a body; file:// reads the file.</summary>
 public class WWW
 {
 	private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
-	public WWW(string url, byte[] postData = null, Dictionary<string, string> headers = null)
+	public WWW(string url, byte[] postData = null)
 	{
 		this.url = url;
 		bytes = new byte[0];
@@ -26,11 +25,6 @@ public class WWW
 			HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
 			if (postData != null) request.Content = new ByteArrayContent(postData);
 			if (postData != null) request.Content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
-			foreach (KeyValuePair<string, string> header in headers ?? new Dictionary<string, string>())
-			{
-				if (header.Key.ToLowerInvariant() != "content-type") request.Headers.TryAddWithoutValidation(header.Key, header.Value);
-				else if (request.Content != null) request.Content.Headers.ContentType = MediaTypeHeaderValue.Parse(header.Value);
-			}
 			using (HttpResponseMessage response = client.Send(request))
 			{
 				MemoryStream body = new MemoryStream();

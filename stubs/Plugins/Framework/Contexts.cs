@@ -84,33 +84,10 @@ namespace Aratog.GameServices.Contextual
             LogManager = logManager;
         }
 
-        // The log manager's logger for the type; with no log manager, one that drops everything.
+        // The log manager's logger for the type.
         public static ILogger GetLogger(Type type)
         {
-            return LogManager != null ? LogManager.GetLogger(type) : new SilentLogger();
-        }
-
-        private sealed class SilentLogger : ILogger
-        {
-            public void Warning(Func<string> buildMessageHandler)
-            {
-            }
-
-            public void Info(Func<string> buildMessageHandler)
-            {
-            }
-
-            public void Debug(Func<string> buildMessageHandler)
-            {
-            }
-
-            public void Error(Func<string> buildMessageHandler)
-            {
-            }
-
-            public void Error(Func<string> buildMessageHandler, Exception exception)
-            {
-            }
+            return LogManager.GetLogger(type);
         }
     }
 }

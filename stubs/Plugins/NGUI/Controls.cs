@@ -12,16 +12,6 @@ public class UIEventListener : MonoBehaviour
     public VoidDelegate onClick;
     public BoolDelegate onPress;
 
-    public static UIEventListener Get(GameObject go)
-    {
-        UIEventListener listener = go.GetComponent<UIEventListener>();
-        if (listener == null)
-        {
-            listener = go.AddComponent<UIEventListener>();
-        }
-        return listener;
-    }
-
     private void OnClick()
     {
         if (onClick != null)

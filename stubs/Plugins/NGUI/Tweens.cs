@@ -6,9 +6,7 @@ public abstract class UITweener : MonoBehaviour
     public enum Method
     {
         Linear,
-        EaseIn,
         EaseOut,
-        EaseInOut,
     }
 
     public delegate void OnFinished(UITweener tween);
@@ -64,20 +62,7 @@ public abstract class UITweener : MonoBehaviour
 
     private void Sample(float factor)
     {
-        float f = factor;
-        switch (method)
-        {
-            case Method.EaseIn:
-                f = factor * factor;
-                break;
-            case Method.EaseOut:
-                f = 1f - (1f - factor) * (1f - factor);
-                break;
-            case Method.EaseInOut:
-                f = factor * factor * (3f - 2f * factor);
-                break;
-        }
-        OnUpdate(f);
+        OnUpdate(method == Method.EaseOut ? 1f - (1f - factor) * (1f - factor) : factor);
     }
 
     protected abstract void OnUpdate(float factor);
