@@ -23,7 +23,7 @@ public class IdcLoginTests : GameTest
     }
 
     [Fact]
-    public void TheCommandLineTokenLogsInAndFillsTheAccount()
+    public void TheInspectorsTokenLogsInAtStartAndFillsTheAccount()
     {
         idcLoginScript login = Add<idcLoginScript>("token", "tk-ann");
         IDCManager manager = Add<IDCManager>("_idcLoginController", login);

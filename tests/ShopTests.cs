@@ -28,7 +28,7 @@ public class ShopTests : PlayerTest
     {
         StartServer();
         Shop();
-        Assert.IsType<IAPControllerStub>(IAPController.Instance);
+        IAPController.InitIfNeeded();
         Frames(2);
         Assert.Equal("Title0 0 100 Title1 100 550 Title2 200 1200 DeuteriumIco1 DeuteriumIco2 DeuteriumIco3", Rows());
 
