@@ -30,7 +30,7 @@ public static class EngineHost
 
 	public static Vector3 MousePosition { get; set; }
 
-	/// <summary>Input.GetKey is true until the release, GetKeyDown during the next frame only.</summary>
+	/// <summary>Input.GetKeyDown is true during the next frame only; a key already down is not pressed again until its release.</summary>
 	public static void PressKey(KeyCode key)
 	{
 		if (held.Add(key)) pressed.Add(key);
