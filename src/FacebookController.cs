@@ -288,7 +288,7 @@ public class FacebookController : MonoBehaviour
     
     /// <summary>
     /// Without a Facebook game session this fails at once. Without an SDK session it logs in, then
-    /// retries even after a failed login.
+    /// retries; a failed or cancelled login fails.
     /// </summary>
     public void GetFriends(Action<bool> onResponse)
     {
@@ -305,7 +305,14 @@ public class FacebookController : MonoBehaviour
         
         if (!FB.IsLoggedIn) {
             Login(success => {
-                GetFriends(onResponse);
+                if (success)
+                {
+                    GetFriends(onResponse);
+                }
+                else if (onResponse != null)
+                {
+                    onResponse(false);
+                }
             });
             return;
         }

@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Assets.Scripts.AstroLords.Config;
 using AstroLords.Quests;
 using UnityEngine;
@@ -76,11 +78,16 @@ public class FacebookTests : FriendsTest
         FB.Logout();
         bool? loggedIn = null;
         Add<FacebookController>().Login(success => loggedIn = success);
+        LogIn(AuthType.FACEBOOK, "pilot_fb");
+        // The screen's login is cancelled too; a dialog opened again would log in.
+        Action loginNextTime = () => Setting("FB_GRAPH_FILE", "{}");
+        FacebookController.LoginCancelledEvent += loginNextTime;
         FriendsScreen<FacebookFriendsView>();
         Frames();
+        FacebookController.LoginCancelledEvent -= loginNextTime;
 
         Assert.False(loggedIn);
-        Assert.Contains("Login cancelled by Player", Output);
+        Assert.Equal(2, Regex.Matches(Output, "CallFBLogin").Count);
         Assert.True(Tip.activeSelf);
         Assert.Empty(Names());
     }
