@@ -167,8 +167,8 @@ public class TapJoyController : MonoBehaviour
 
     public void ShowOffers()
     {
-        // A missing player or a name outside 3 to 12 characters is only reported; execution
-        // continues, and a null player throws on the next line.
+        // A missing player or a name outside 3 to 12 characters is reported; a bad name still
+        // gets the offer wall, a missing player does not.
         if (PlayerModel.CurrPlayer == null ||
              PlayerModel.CurrPlayer.Name.Length < 3 ||
              PlayerModel.CurrPlayer.Name.Length > 12)
@@ -179,6 +179,8 @@ public class TapJoyController : MonoBehaviour
             else
                 name = PlayerModel.CurrPlayer.Name;
             ProblemLoggerController.SendToDevelopers("tapjoy problem", "tapjoy problem bad name   " + name, null); 
+            if (PlayerModel.CurrPlayer == null)
+                return;
         }
  
         // The player name is used as the offer wall user identifier.

@@ -76,5 +76,9 @@ public class PushTapjoyTests : PlayerTest
         Assert.DoesNotContain("Tapjoy connected", Output);
         Assert.Equal("TAPJOY_FAILED", alert.text);
         Assert.Equal("tapjoy problem bad name   Al", (string)Saved("mails")[0]["body"]);
+
+        PlayerModel.CurrPlayer = null;
+        TapJoyController.Instance.ShowOffers();
+        Assert.Equal("tapjoy problem bad name   null", (string)Saved("mails")[1]["body"]);
     }
 }
