@@ -80,7 +80,7 @@ using System.Text;
             {
                 token = getTokenFromCommandLine();
             }
-            Debug.Log(string.Format("start loggin in for IDC, token = {0}",token));
+            Debug.Log("start loggin in for IDC");
             
             LoginError = string.Empty;
             if (token.Length > 0)

@@ -30,6 +30,7 @@ public class IdcLoginTests : GameTest
         Frames();
 
         Assert.Empty(login.LoginError);
+        Assert.DoesNotContain("tk-ann", Output);
         Assert.Equal(new[] { "501", "9001", "ann_login", "Ann", "0cc175b9c0f1b6a831c399e269772661" }, new[] { manager.UserId, manager.GameUserId, manager.GameLogin, manager.GameNick, manager.PassMd5 });
     }
 
