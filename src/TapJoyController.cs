@@ -139,9 +139,11 @@ public class TapJoyController : MonoBehaviour
         Debug.Log("C#: HandleViewClosed of view type " + viewType);
 
         // Only the offer wall waits for the next base load to read the updated balance. The
-        // handler removes itself, so only that load reports.
+        // handler is added once however often the wall closes, and removes itself, so only that
+        // load reports.
         if (viewType == TapjoyViewType.OfferWall)
         {
+            Assets.Scripts.Base.Logic.BaseModel.OnLoadBases -= OnLoadBases;
             Assets.Scripts.Base.Logic.BaseModel.OnLoadBases += OnLoadBases;
         }
         isTapJoyActive = false;

@@ -49,6 +49,7 @@ public class PushTapjoyTests : PlayerTest
         UILabel alert = Popups();
         GameObject offerWall = new GameObject();
         ClickTheShopsOfferWall(offerWall);
+        TapJoyController.Instance.ShowOffers();
         foreach (string deuterium in new[] { "230", "300" })
         {
             Edit("\"Deuterium\": " + PlayerModel.CurrPlayer.EntitiesCount(EntityType.Deuterium), "\"Deuterium\": " + deuterium);
