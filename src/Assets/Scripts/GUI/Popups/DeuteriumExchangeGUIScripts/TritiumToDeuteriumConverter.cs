@@ -126,9 +126,10 @@ namespace Assets.Scripts.GUI.Popups.DeuteriumExchangeGUIScripts
                 OnTritiumInput(_inputText.text);
             }
 
-            NetworkCommandsProcessor.Instance.SendConverTritiumToDeuterium(_tritiumToSell, (Astrolords.Datatypes.CommandData response, Astrolords.Datatypes.CommandData request) =>
+            int tritiumToSell = _tritiumToSell;
+            NetworkCommandsProcessor.Instance.SendConverTritiumToDeuterium(tritiumToSell, (Astrolords.Datatypes.CommandData response, Astrolords.Datatypes.CommandData request) =>
             {
-                OnConvertResponse(response, _tritiumToSell);
+                OnConvertResponse(response, tritiumToSell);
             });
 
 		    // The popup closes without waiting for the reply.
