@@ -140,9 +140,8 @@ public class SteamFriendsView : SocialFriendsView
 
     protected override void OnInvitePressed(string friendId)
     {
-        var friend = GetFriendById(friendId);
         // Invites go only to online friends; offline ones get an alert instead.
-        if (friend.IsOnline)
+        if (IsOnline(new CSteamID(UInt64.Parse(friendId))))
         {
             SteamController.InvitePlayer(friendId, success =>
             {
