@@ -36,6 +36,7 @@ namespace Assets.Scripts.Logging
 
         public void Error(Func<string> buildMessageHandler, Exception exception)
         {
+            UnityEngine.Debug.LogError(buildMessageHandler());
             UnityEngine.Debug.LogException(exception);
         }
     }
