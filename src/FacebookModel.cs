@@ -54,6 +54,7 @@ public class FacebookModel : Observable, IObserver
     public void UpdateData(IObservable data)
     {
         UpdateRewardAndSortFriends();
+        NotifyObservers();
     }
 
     public IEnumerable<SocialFriendModel> FriendsList { get { return _friendsList; } }
