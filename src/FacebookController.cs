@@ -325,9 +325,17 @@ public class FacebookController : MonoBehaviour
     
     private void GetInviteableFriendsCallback(FBResult result)
     {
-        if (!LoggedIn) return;
-        
         WaitingTimerPopup.Hide();
+
+        if (!LoggedIn)
+        {
+            if (_onGetFriends != null)
+            {
+                _onGetFriends(false);
+            }
+            _onGetFriends = null;
+            return;
+        }
         
         // The callback reports the invitable friends request only; the second request's result
         // does not reach it.
