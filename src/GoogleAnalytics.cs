@@ -15,6 +15,7 @@ public class GoogleAnalytics : MonoBehaviour
     static public GoogleUniversalAnalytics gua = null;
     static private GoogleAnalytics instance;
     private int count;
+    private int refCount;
     // Get the singleton instance.
     public static GoogleAnalytics Instance { get { return instance; } }
     private int getPOSIXTime()
@@ -223,9 +224,9 @@ public class GoogleAnalytics : MonoBehaviour
 
         if (!string.IsNullOrEmpty(www.error))
         {
-            count++;
+            refCount++;
             Debug.Log("Error in active registration " + www.error);
-            if (count < 10)
+            if (refCount < 10)
             {
                 SendEffectiveRegistrationToGA();
             }
