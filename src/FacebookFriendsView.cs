@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using AstroLords.Observers;
 using Assets.Scripts.AstroLords.Config;
 using Assets.Scripts.AstroLords.Steam;
-using LinqTools;
+using System.Linq;
 using Steamworks;
 using UnityEngine;
 

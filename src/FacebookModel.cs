@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Assets.Scripts.AstroLords.Config;
 using AstroLords.Observers;
 using AstroLords.Quests;
-using LinqTools;
+using System.Linq;
 using LitJson;
 using UnityEngine;
 

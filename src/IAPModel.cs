@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using AstroLords.Configs;
 using AstroLords.Observers;
-using LinqTools;
+using System.Linq;
 
 public class IAPModel : Observable, IIAPModelControllable {
 	private static IAPModel _instance;

@@ -2,7 +2,7 @@ using System;
 using AstroLords.Observers;
 using AstroLords.Quests;
 using Assets.Scripts.AstroLords.Config;
-using LinqTools;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
