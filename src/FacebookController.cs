@@ -353,7 +353,7 @@ public class FacebookController : MonoBehaviour
             string inviteableFriendsJSON = result.Text;
             // The model is first filled with invitable friends, then refilled by the chained
             // callback with both lists merged.
-            FB.API("me/friends?limit=5000", HttpMethod.GET, (result2) => GetAppUserFriendsCallback(inviteableFriendsJSON, result2), parametersDictionary);
+            FB.API("me/friends?limit=5000", HttpMethod.GET, (friendsResult) => GetAppUserFriendsCallback(inviteableFriendsJSON, friendsResult), parametersDictionary);
 
             FacebookModel.Instance.InitWithJson(result.Text);
         }
@@ -436,13 +436,13 @@ public class FacebookController : MonoBehaviour
             Debug.Log("InviteFriend callback: " + result.Text);
 
             JsonData jsonData = JsonMapper.ToObject(result.Text);
-            System.Collections.IDictionary dictionaty = jsonData as System.Collections.IDictionary;
-            if (dictionaty == null)
+            System.Collections.IDictionary dictionary = jsonData as System.Collections.IDictionary;
+            if (dictionary == null)
             {
                 return;
             }
 
-            if (dictionaty.Contains("to"))
+            if (dictionary.Contains("to"))
             {
                 JsonData to = jsonData["to"];
                 // Only the first recipient is saved on the server, even if more were invited.

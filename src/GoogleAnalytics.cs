@@ -212,8 +212,8 @@ public class GoogleAnalytics : MonoBehaviour
     public void SetAuthMethods(System.Collections.Generic.Dictionary<Assets.Scripts.AstroLords.Config.AuthType, string> presentAuthMethods)
     {
 
-        string lo = presentAuthMethods[Assets.Scripts.AstroLords.Config.AppGlobalVariables.authType];
-        string url = AstroLords.Configs.ConfigController.Instance.getConfig<ProfileConfig>().RefUrl+"?login=" + lo.ToLower() + "&type=" + Assets.Scripts.AstroLords.Config.AppGlobalVariables.authType.ToString() +"&name="+AstroLords.Player.PlayerModel.CurrPlayer.Name.ToLower()+"&platform="+Application.platform.ToString();
+        string login = presentAuthMethods[Assets.Scripts.AstroLords.Config.AppGlobalVariables.authType];
+        string url = AstroLords.Configs.ConfigController.Instance.getConfig<ProfileConfig>().RefUrl+"?login=" + login.ToLower() + "&type=" + Assets.Scripts.AstroLords.Config.AppGlobalVariables.authType.ToString() +"&name="+AstroLords.Player.PlayerModel.CurrPlayer.Name.ToLower()+"&platform="+Application.platform.ToString();
         Debug.Log("send to google analytics "+url);
         WWW www = new WWW(url);
         StartCoroutine(SendRegistrationToGA(www));

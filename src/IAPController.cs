@@ -69,9 +69,9 @@ using UnityEngine;
             IAPController.Instance.RequestProductData(productIds, (productList) =>
             {
                 Debug.Log("!!!!!Product list received!!!!!");
-                foreach (var IAPProduct in productList)
+                foreach (var product in productList)
                 {
-                    Debug.Log(IAPProduct.ToString());
+                    Debug.Log(product.ToString());
                 }
                 if (productList != null)
                 {
@@ -112,16 +112,16 @@ using UnityEngine;
                 Debug.Log("WWW Ok!: " + www.text);
                 var json = www.text;
 
-                CommandData commandData2 = null;
-                commandData2 = Assets.Scripts.Utilities.CommandDataConverter.FromJsonStringToCommandData(json, "parsing iap ");
+                CommandData commandData = null;
+                commandData = Assets.Scripts.Utilities.CommandDataConverter.FromJsonStringToCommandData(json, "parsing iap ");
                 
-                if (commandData2.ContainsKey("pid"))
+                if (commandData.ContainsKey("pid"))
                 {
-                    var product_id = commandData2.GetString("pid");
-                    var success = commandData2.GetBool("result");
+                    var product_id = commandData.GetString("pid");
+                    var success = commandData.GetBool("result");
                     if (success == true)
                     {
-                        var deuteriumAmount = commandData2.GetInt("value");
+                        var deuteriumAmount = commandData.GetInt("value");
                         GameController.ExecuteAfterConditionSatisfied(() => Assets.Scripts.Base.Logic.BaseModel.LoggedIn, () =>
                             {
                                 PopUpController.Instance.showAlertWithMessageKey(string.Format("{0} {1} {2}", AstroLordsLocalization.getValue("IAP_SUCCESS_1"), deuteriumAmount, AstroLordsLocalization.getValue("IAP_SUCCESS_2")));
@@ -130,13 +130,13 @@ using UnityEngine;
                     }
                     else
                     {
-                        string err = commandData2.GetString("error");
+                        string err = commandData.GetString("error");
                         PopUpController.Instance.showAlertWithMessageKey(err);
                     }
                 }
                 else
                 {
-                    string err = commandData2.GetString("error");
+                    string err = commandData.GetString("error");
                     PopUpController.Instance.showAlertWithMessageKey(err);
                 }
             }

@@ -18,11 +18,11 @@ public class ShellDestroy : MonoBehaviour
 	// Update is called once per frame
 	void Update()
     {
-		float Time1 = Random.Range(timeToDestroy - timeToDestroy / 10, timeToDestroy + timeToDestroy / 10);
-        int maxxed = Random.Range(0,maxRange);
-        if (maxxed == 2)
+		float boomDelay = Random.Range(timeToDestroy - timeToDestroy / 10, timeToDestroy + timeToDestroy / 10);
+        int roll = Random.Range(0,maxRange);
+        if (roll == 2)
         {
-            Invoke("IsBoom", Time1);
+            Invoke("IsBoom", boomDelay);
         }
 	}
 
