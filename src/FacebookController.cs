@@ -407,12 +407,10 @@ public class FacebookController : MonoBehaviour
         string friendTitle = AstroLordsLocalization.getValue("FB_INVITE_TITLE");
         string inviteMessage = AstroLordsLocalization.getValue("FB_REQUEST_MESSAGE");
     
-        string to = friendId;
-        
         // friendId may hold several comma-separated ids; up to 50 recipients are allowed per
         // request.
         FB.AppRequest(
-            inviteMessage, to.Split(new char[] { ',' }), null,
+            inviteMessage, friendId.Split(new char[] { ',' }), null,
             null, 50, string.Empty, friendTitle,
             (result) => InviteFriendCallback(result, onResponse)
         );

@@ -16,7 +16,8 @@ public class GameController : MonoSingleton<GameController>
 	{
 		if (condition == null || action == null) return;
 		_pending.Add(new KeyValuePair<Func<bool>, Action>(condition, action));
-		GameController host = Instance;
+		// Made on first use; its Update runs the pending actions.
+		_ = Instance;
 	}
 
 	protected override void Awake()

@@ -112,8 +112,7 @@ using UnityEngine;
                 Debug.Log("WWW Ok!: " + www.text);
                 var json = www.text;
 
-                CommandData commandData = null;
-                commandData = Assets.Scripts.Utilities.CommandDataConverter.FromJsonStringToCommandData(json, "parsing iap ");
+                CommandData commandData = Assets.Scripts.Utilities.CommandDataConverter.FromJsonStringToCommandData(json, "parsing iap ");
                 
                 if (commandData.ContainsKey("pid"))
                 {

@@ -108,8 +108,7 @@ namespace Assets.Scripts.GUI.Popups.DeuteriumExchangeGUIScripts
             // Rounds down, so the fraction is dropped. For example, 7 tritium at a factor of 0.5
             // gives 3 deuterium. The response handler uses the same method, so the stock change
             // matches the preview.
-            int boughtDeuterium = Mathf.FloorToInt(tritiumToSell * _rate);
-            return boughtDeuterium;
+            return Mathf.FloorToInt(tritiumToSell * _rate);
         }
 		
 		private void ClosePopup(GameObject go)
@@ -154,7 +153,7 @@ namespace Assets.Scripts.GUI.Popups.DeuteriumExchangeGUIScripts
             // With zero stock the ratio would divide by zero.
             if (_tritiumStock >0)
             {
-                _slider.sliderValue = (float)_tritiumToSell / (float)_tritiumStock;
+                _slider.sliderValue = (float)_tritiumToSell / _tritiumStock;
             }
             else
             {
