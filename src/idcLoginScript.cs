@@ -149,7 +149,7 @@ using System.Text;
             int retVal_int = returnvalue.ToInt32();
             Debug.Log("UnityIdcLogin.dll - status: " + retVal_int + " \n");
 
-            if (retVal_int == 0)
+            if (retVal_int == GetUserInfoErrorCodes.OK)
             {
                 retVal = accountid.ToString();
             }
